@@ -65,6 +65,7 @@ public class EffectSetting : MonoBehaviour {
 
     void EffectOn()
     {
+        GameData.Instance.backAndroid = GameData.BackAndroid.StartGameSetting;
         SetUp();
         BgEffect.DOFillAmount(1, 0.5f).OnComplete(() =>
         {
@@ -81,6 +82,7 @@ public class EffectSetting : MonoBehaviour {
 
     public void EffectOff()
     {
+        GameData.Instance.backAndroid = GameData.BackAndroid.Nothing;
         SetUp();
         btAudio.SetActive(false);
         BgEffect.DOFillAmount(0, 0.5f).OnComplete(() =>

@@ -275,7 +275,7 @@ public class GameData : MonoBehaviour
 		checkBtBack = 0;
 		Back();
 	}
-	void QuitGame()
+	public void QuitGame()
 	{
 		Application.Quit();
 	}
