@@ -95,6 +95,10 @@ static void Show(GameObject g, int depth)
         s += $" scale {g.transform.localScale.x:0.##},{g.transform.localScale.y:0.##}";
     if (g.GetComponent<GameSetup>() is GameSetup cell)
         s += $" at {cell.transX},{cell.transY}";
+    else if (g.transform.localPosition.x != 0f || g.transform.localPosition.y != 0f)
+        s += $" position {g.transform.localPosition.x:0.##},{g.transform.localPosition.y:0.##}";
+    if (g.GetComponent<Button>() is Button button && !button.interactable)
+        s += " not interactable";
     foreach (AudioSource a in g.GetComponents<AudioSource>())
         s += $" audio {a.clip?.name ?? "none"} {a.state}";
     Console.WriteLine(s);
