@@ -127,10 +127,16 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void NoBoomLeftSpendsNothing()
+    public void BoomCancelledOrWithNoneLeftSpendsNothing()
     {
-        PlayerPrefs.SetInt(Data.numberBoom, 0);
         OpenStage(0);
+        GameControl.Instance.ChooseSkill(0);
+        Cell(Manager.wall, 4, 1).ClickButton(0);
+        Manager.buttonNo.onClick.Invoke();
+        Assert.False(Manager.panelYesNo.gameObject.activeSelf);
+        Assert.Equal(3, Pref(Data.numberBoom));
+        Assert.NotNull(Cell(Manager.wall, 4, 1));
+        PlayerPrefs.SetInt(Data.numberBoom, 0);
         GameControl.Instance.ChooseSkill(0);
         Assert.False(Manager.panelYesNo.gameObject.activeSelf);
         Assert.Equal(0, Pref(Data.numberBoom));

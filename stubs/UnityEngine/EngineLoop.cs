@@ -42,11 +42,9 @@ namespace UnityEngine
             }
             foreach ((MonoBehaviour owner, IEnumerator routine) c in coroutines.ToArray())
             {
-                if (!c.owner.Live || !(c.routine.Current is AsyncOperation op) || op.isDone)
-                {
-                    if (!c.owner.Live || !c.routine.MoveNext())
-                        coroutines.Remove(c);
-                }
+                bool waiting = c.routine.Current is AsyncOperation operation && !operation.isDone;
+                if (!c.owner.Live || !waiting && !c.routine.MoveNext())
+                    coroutines.Remove(c);
             }
             Action load = pendingLoad;
             pendingLoad = null;

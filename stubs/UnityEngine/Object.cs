@@ -110,16 +110,20 @@ namespace UnityEngine
             }
             if (value is Events.UnityEvent e)
                 return new Events.UnityEvent { listeners = (List<Events.UnityAction>)Remap(e.listeners, map) };
-            if (value is Delegate d && d.Target is not null && !(d.Target is Object))
+            if (value is Delegate d && d.Target is not null)
             {
-                // A listener closure: a copy of it whose captured objects are the copies.
-                object closure = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(d.Target, null);
-                foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                    f.SetValue(closure, Remap(f.GetValue(closure), map));
-                return Delegate.CreateDelegate(d.GetType(), closure, d.Method);
+                object target = d.Target;
+                if (target is Object)
+                    target = Remap(target, map);
+                else
+                {
+                    // A listener closure: a copy of it whose captured objects are the copies.
+                    target = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
+                    foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                        f.SetValue(target, Remap(f.GetValue(target), map));
+                }
+                return Delegate.CreateDelegate(d.GetType(), target, d.Method);
             }
-            if (value is Delegate bound && bound.Target is not null && map.TryGetValue(bound.Target, out object target))
-                return Delegate.CreateDelegate(bound.GetType(), target, bound.Method);
             return value;
         }
     }
