@@ -37,6 +37,9 @@ static void Command(string[] words)
         case "key":
             Input.keyDown = Enum.Parse<KeyCode>(words[1]);
             break;
+        case "focus":
+            EngineLoop.Focus(bool.Parse(words[1]));
+            break;
         case "touch":
             Input.SetTouch(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
             break;

@@ -292,6 +292,7 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     PopUpPanel(panelRate);
+                    GameData.Instance.backAndroid = GameData.BackAndroid.TitleRate;
 
                 }
             }

@@ -164,9 +164,10 @@ public class StageSideTests : GameTest
         EngineLoop.Run(2f);
         Assert.True(Manager.panelRate.gameObject.activeSelf);
         Assert.False(Manager.panelEndGame.activeSelf);
-        Manager.panelRate.GetComponent<GameRate>().Later();
+        Escape();
         EngineLoop.Run(0.6f);
         Assert.False(Manager.panelRate.gameObject.activeSelf);
+        Assert.False(Manager.panelPause.activeSelf);
         Assert.True(Manager.panelEndGame.transform.GetChild(0).GetChild(0).gameObject.activeSelf);
         Assert.Equal(0, Data.checkRate);
     }

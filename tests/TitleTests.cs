@@ -186,4 +186,18 @@ public class TitleTests : GameTest
         Assert.Contains("Firebase Analytics event win stage=3", log);
         Assert.Contains("Firebase Analytics event buy item=boom", log);
     }
+
+    [Fact]
+    public void ReturningToTheAppShowsAnInterstitialUnlessAnAdRanInTheLastSecond()
+    {
+        string LeaveAndReturn() => Output(() =>
+        {
+            EngineLoop.Focus(false);
+            EngineLoop.Focus(true);
+            EngineLoop.Run(0.3f);
+        });
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(LeaveAndReturn(), "interstitial shown"));
+        Assert.DoesNotContain("interstitial shown", LeaveAndReturn());
+        Assert.Equal(GameData.BackAndroid.Nothing, Data.backAndroid);
+    }
 }

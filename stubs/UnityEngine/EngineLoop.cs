@@ -52,6 +52,19 @@ namespace UnityEngine
             Input.keyDown = null;
         }
 
+        /// <summary>The app loses (false) or regains (true) focus, as when the player leaves it and comes back.</summary>
+        public static void Focus(bool focus)
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+            {
+                if (b.Live)
+                {
+                    b.Call("OnApplicationPause", !focus);
+                    b.Call("OnApplicationFocus", focus);
+                }
+            }
+        }
+
         public static void Run(float seconds)
         {
             for (float t = 0; t < seconds - 0.001f; t += frame)

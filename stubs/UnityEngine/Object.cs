@@ -247,9 +247,9 @@ namespace UnityEngine
         internal bool awoken, started;
         internal bool Live => !destroyed && gameObject.activeInHierarchy;
 
-        internal void Call(string method) =>
-            GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)
-                ?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+        internal void Call(string method, params object[] args) =>
+            GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, args.Select(a => a.GetType()).ToArray())
+                ?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
 
         public void Invoke(string methodName, float time) =>
             EngineLoop.Later(time, () => { if (Live) Call(methodName); });
