@@ -199,5 +199,17 @@ public class TitleTests : GameTest
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(LeaveAndReturn(), "interstitial shown"));
         Assert.DoesNotContain("interstitial shown", LeaveAndReturn());
         Assert.Equal(GameData.BackAndroid.Nothing, Data.backAndroid);
+
+        EngineLoop.Run(3f);
+        Assert.DoesNotContain("interstitial shown", Output(() =>
+        {
+            EngineLoop.Focus(false);
+            EngineLoop.Run(3f);
+        }));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(Output(() =>
+        {
+            EngineLoop.Focus(true);
+            EngineLoop.Run(0.3f);
+        }), "interstitial shown"));
     }
 }

@@ -14,11 +14,15 @@ namespace UnityEngine
         internal static List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)>();
         static List<(float at, Action action)> timers = new List<(float, Action)>();
         internal static Action pendingLoad;
+        static bool away;
 
         internal static void Later(float delay, Action action) => timers.Add((Time.time + delay, action));
 
         public static void Step()
         {
+            // On a phone the game runs no frames while the app is in the background.
+            if (away)
+                return;
             Time.time += frame;
             behaviours.RemoveAll(b => b.destroyed);
             foreach (MonoBehaviour b in behaviours.ToArray())
@@ -55,6 +59,7 @@ namespace UnityEngine
         /// <summary>The app loses (false) or regains (true) focus, as when the player leaves it and comes back.</summary>
         public static void Focus(bool focus)
         {
+            away = !focus;
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (b.Live)
@@ -81,6 +86,7 @@ namespace UnityEngine
             timers.Clear();
             DG.Tweening.Tweener.active.Clear();
             pendingLoad = null;
+            away = false;
             Time.time = 0f;
             Application.quitRequested = false;
         }
