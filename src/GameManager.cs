@@ -333,7 +333,7 @@ public class GameManager : MonoBehaviour
         GameData.Instance.backAndroid = GameData.BackAndroid.Nothing;
         panelPause.transform.GetChild(0).localScale = new Vector3(1f, 0f, 1f);
         panelPause.SetActive(false);
-        panelPause.transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
+        panelPause.transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
 
     }
 

@@ -40,7 +40,8 @@ public class GameRate : MonoBehaviour
     public void Later()
     {
         GameData.Instance.backAndroid = GameData.BackAndroid.Nothing;
-        PlayGame.Instance.ClosePopUP(transform);
+        if (PlayGame.Instance != null)
+            PlayGame.Instance.ClosePopUP(transform);
         if (GameControl.Instance != null)
         {
             // Reaching 5 means this prompt replaced the end-of-stage ad, so the count is reset and

@@ -143,7 +143,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
                         Invoke("ADS", 1f);
                         isInterShow = true;
                         ShowOverlay( false);
-                        actionADS.Invoke();
+                        if (countUpgrade == 5)
+                            PopUpRemoveAds();
+                        else
+                            actionADS.Invoke();
                     }
                 });
 
@@ -168,6 +171,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     public void ShowInterSplashScene(EventAds todo)
     {
         isSplash = true;
+        isInterShow = false;
         // -2 tells CallBackInter this was the splash ad, which shows the remove-ads popup before
         // the action.
         countUpgrade = -2;
@@ -188,7 +192,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
                    
                         PopUpRemoveAds();
                         actionADS.Invoke();
-                        // Cleared after use; a later Xads call with a null action would throw.
+                        // Cleared after use so a later Xads call does not run the splash action again.
                         actionADS = null;
                     }
                 });
@@ -240,6 +244,8 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
                         Invoke("ADS", 1f);
                         isInterShow = true;
                         ShowOverlay(false);
+                        if (countUpgrade == 5)
+                            PopUpRemoveAds();
                     }
                 });
 
@@ -515,7 +521,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             isSplash = false;
             return;
         }
-        actionADS.Invoke();
+        actionADS?.Invoke();
     }
     
 }

@@ -14,6 +14,13 @@ public class TitleTests : GameTest
         Assert.Contains("banner shown at bottom", startOutput);
         Assert.True(startOutput.IndexOf("interstitial shown") < startOutput.IndexOf("\n1\n"));
         Assert.Equal("upgradePopUp(Clone)", GameObject.Find("upgradeTrans").transform.GetChild(0).gameObject.name);
+
+        GoogleMobileAdsDemoScript.Instance.ShowInterAds(() => { });
+        EngineLoop.Run(1.1f);
+        bool splashDone = false;
+        GoogleMobileAdsDemoScript.Instance.ShowInterSplashScene(() => splashDone = true);
+        EngineLoop.Run(1.1f);
+        Assert.True(splashDone);
     }
 
     [Fact]
@@ -190,6 +197,7 @@ public class TitleTests : GameTest
     [Fact]
     public void ReturningToTheAppShowsAnInterstitialUnlessAnAdRanInTheLastSecond()
     {
+        GameObject.Find("upgradePopUp(Clone)").GetComponent<Button>().onClick.Invoke();
         string LeaveAndReturn() => Output(() =>
         {
             EngineLoop.Focus(false);
@@ -211,5 +219,14 @@ public class TitleTests : GameTest
             EngineLoop.Focus(true);
             EngineLoop.Run(0.3f);
         }), "interstitial shown"));
+
+        // The fifth interstitial, counted from the splash pop-up, raises the pop-up with no action to run.
+        for (int i = 0; i < 3; i++)
+        {
+            EngineLoop.Run(1.1f);
+            LeaveAndReturn();
+        }
+        GameObject.Find("upgradePopUp(Clone)").GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameObject.Find("upgradePopUp(Clone)") == null);
     }
 }
