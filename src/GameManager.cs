@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour
     {
 
         
-        Stagedddd();
+        CreateStage();
         GameControl.Instance.AddListObject();
 
         // Rate Game
@@ -92,18 +92,18 @@ public class GameManager : MonoBehaviour
     public void ExitGame()
     {
         GameData.Instance.bg = true;
-        ExitGamee();
+        LoadTitle();
     }
-    void ExitGamee()
+    void LoadTitle()
     {
         StartCoroutine(LoadScene.Instance.LoadAsynScene(1));
     }
     public void NextGame()
     {
         GameData.Instance.bg = false;
-        NextGamee();
+        LoadNextStage();
     }
-    void NextGamee()
+    void LoadNextStage()
     {
         // The stage index goes up before the scene load, so the new scene builds the next stage.
         GameData.Instance.numberStage += 1;
@@ -130,35 +130,35 @@ public class GameManager : MonoBehaviour
 
         GameControl.Instance.ResetInStage();
     }
-    public void Stagedddd()
+    public void CreateStage()
     {
-        GameData.Stage sss = GameData.Instance.stageOpen;
-        GameControl.Instance.sizeCaro = sss.sizeCaro;
-        scale = sss.scale;
+        GameData.Stage stageOpen = GameData.Instance.stageOpen;
+        GameControl.Instance.sizeCaro = stageOpen.sizeCaro;
+        scale = stageOpen.scale;
 
-        CreateObject(characterT, character, sss.character, GameData.Instance.character);
-        CreateObject(boxT, box, sss.box, GameData.Instance.box);
-        CreateObject(wallT, wall, sss.wall, GameData.Instance.wall);
-        CreateObject(PointT, point, sss.point, GameData.Instance.point);
+        CreateObject(characterT, character, stageOpen.character, GameData.Instance.character);
+        CreateObject(boxT, box, stageOpen.box, GameData.Instance.box);
+        CreateObject(wallT, wall, stageOpen.wall, GameData.Instance.wall);
+        CreateObject(PointT, point, stageOpen.point, GameData.Instance.point);
 
-        CreateObject(caroT, caro, sss.caro, GameData.Instance.caro);
+        CreateObject(caroT, caro, stageOpen.caro, GameData.Instance.caro);
         // A floor tile is also placed under every wall cell, kept in its own list so it stays
         // apart from the walkable floor tiles.
-        CreateObject(caroT, caro0, sss.wall, GameData.Instance.caro);
+        CreateObject(caroT, caro0, stageOpen.wall, GameData.Instance.caro);
 
         stage.text = string.Empty + (GameData.Instance.numberStage + 1);
         numberBoom.text = PlayerPrefs.GetInt(GameData.Instance.numberBoom) + string.Empty;
         numberHint.text = PlayerPrefs.GetInt(GameData.Instance.numberHint) + string.Empty;
         numberTele.text = PlayerPrefs.GetInt(GameData.Instance.numberTele) + string.Empty;
-        target.text = string.Empty + sss.maxTarget;
+        target.text = string.Empty + stageOpen.maxTarget;
         panelEndGame.SetActive(false); // BangENdGame.setAc
         moves.text = "0";
 
-        for (int i = 0; i < sss.posHint.Count; i++)
+        for (int i = 0; i < stageOpen.posHint.Count; i++)
         {
             // listHint is only appended to and is never cleared here, so each hint becomes an [x,
             // y] pair after any pairs already in the list.
-            listHint.Add(new List<int> { sss.posHint[i].posX, sss.posHint[i].posY });
+            listHint.Add(new List<int> { stageOpen.posHint[i].posX, stageOpen.posHint[i].posY });
         }
     }
     private void CreateObject(Transform t, List<GameObject> g, List<GameData.PosObject> p, GameObject prefab)
@@ -168,10 +168,10 @@ public class GameManager : MonoBehaviour
             GameObject newObject = Instantiate(prefab, t);
             g.Add(newObject);
             newObject.transform.localScale = new Vector3(scale, scale, scale);
-            GameSetup setupp = newObject.GetComponent<GameSetup>();
+            GameSetup setup = newObject.GetComponent<GameSetup>();
             newObject.transform.localPosition = new Vector3(p[i].posX * GameControl.Instance.sizeCaro, p[i].posY * GameControl.Instance.sizeCaro, 0f);
-            setupp.transX = p[i].posX;
-            setupp.transY = p[i].posY;
+            setup.transX = p[i].posX;
+            setup.transY = p[i].posY;
         }
     }
     private void CreateObject(Transform t, List<GameObject> g, GameData.PosObject p, GameObject prefab)
@@ -180,9 +180,9 @@ public class GameManager : MonoBehaviour
         newObject.transform.localScale = new Vector3(scale, scale, scale);
         g.Add(newObject);
         newObject.transform.localPosition = new Vector3(p.posX * GameControl.Instance.sizeCaro, p.posY * GameControl.Instance.sizeCaro, 0f);
-        GameSetup setupp = newObject.GetComponent<GameSetup>();
-        setupp.transX = p.posX;
-        setupp.transY = p.posY;
+        GameSetup setup = newObject.GetComponent<GameSetup>();
+        setup.transX = p.posX;
+        setup.transY = p.posY;
     }
     private void CreateObject(Transform t, GameObject g, GameData.PosObject p, GameObject prefab)
     {
@@ -191,9 +191,9 @@ public class GameManager : MonoBehaviour
         g = Instantiate(prefab, t);
         g.transform.localScale = new Vector3(scale, scale, scale);
         g.transform.localPosition = new Vector3(p.posX * GameControl.Instance.sizeCaro, p.posY * GameControl.Instance.sizeCaro, 0f);
-        GameSetup setupp = g.GetComponent<GameSetup>();
-        setupp.transX = p.posX;
-        setupp.transY = p.posY;
+        GameSetup setup = g.GetComponent<GameSetup>();
+        setup.transX = p.posX;
+        setup.transY = p.posY;
     }
     private void CreateObject(Transform t, List<GameObject> g, List<GameData.PosObject> p, GameObject[] prefab)
     {
@@ -209,9 +209,9 @@ public class GameManager : MonoBehaviour
             newObject.transform.localScale = new Vector3(scale, scale, scale);
             g.Add(newObject);
             newObject.transform.localPosition = new Vector3(p[i].posX * GameControl.Instance.sizeCaro, p[i].posY * GameControl.Instance.sizeCaro, 0f);
-            GameSetup setupp = newObject.GetComponent<GameSetup>();
-            setupp.transX = p[i].posX;
-            setupp.transY = p[i].posY;
+            GameSetup setup = newObject.GetComponent<GameSetup>();
+            setup.transX = p[i].posX;
+            setup.transY = p[i].posY;
         }
     }
     public void ResetPositionInStage(List<GameSetup> g, List<GameData.PosObject> p)
