@@ -72,21 +72,21 @@ public class DataJson : MonoBehaviour
     {
         for (int j =0;j < mapData.Count;j++)
         {
-            GameData.Stage close = new GameData.Stage();
+            GameData.Stage stage = new GameData.Stage();
 
-            close.posHint = new List<GameData.PosObject>();
-            close.inviWall = new List<GameData.PosObject>();
-            close.wall = new List<GameData.PosObject>();
-            close.box = new List<GameData.PosObject>();
-            close.point = new List<GameData.PosObject>();
-            close.caro = new List<GameData.PosObject>();
+            stage.posHint = new List<GameData.PosObject>();
+            stage.inviWall = new List<GameData.PosObject>();
+            stage.wall = new List<GameData.PosObject>();
+            stage.box = new List<GameData.PosObject>();
+            stage.point = new List<GameData.PosObject>();
+            stage.caro = new List<GameData.PosObject>();
 
             // Lower-casing lets upper- and lower-case moves map to the same direction.
             mapData[j].solution = mapData[j].solution.ToLower();
 
             // Counts every solution character, including ones that are not u/d/l/r. It can
             // therefore exceed posHint.Count.
-            close.maxTarget = mapData[j].solution.Length;
+            stage.maxTarget = mapData[j].solution.Length;
         for (int i = 0; i < mapData[j].solution.Length; i++)
         {
             switch (mapData[j].solution[i])
@@ -94,20 +94,19 @@ public class DataJson : MonoBehaviour
                 case 'u':
                     // Rows grow downward (k is the row index), so up is (0,-1). For example, "rU"
                     // gives (1,0) and then (0,-1).
-                    close.posHint.Add(new GameData.PosObject(0, -1));
+                    stage.posHint.Add(new GameData.PosObject(0, -1));
                     break;
 
                 case 'd':
-                    GameData.PosObject pos = new GameData.PosObject(0, 1);
-                    close.posHint.Add(pos);
+                    stage.posHint.Add(new GameData.PosObject(0, 1));
                     break;
 
                 case 'r':
-                    close.posHint.Add(new GameData.PosObject(1, 0));
+                    stage.posHint.Add(new GameData.PosObject(1, 0));
                     break;
 
                 case 'l':
-                    close.posHint.Add(new GameData.PosObject(-1, 0));
+                    stage.posHint.Add(new GameData.PosObject(-1, 0));
                     break;
 
                 default:
@@ -135,49 +134,49 @@ public class DataJson : MonoBehaviour
                     case ' ':
                         if (inWall)
                         {
-                            close.caro.Add(new GameData.PosObject(i, k));
+                            stage.caro.Add(new GameData.PosObject(i, k));
                         }
                         else
                         {
                             //out wall
-                            close.wall.Add(new GameData.PosObject(i, k));
+                            stage.wall.Add(new GameData.PosObject(i, k));
                         }
                         break;
 
                     case '@':
                         // The player, box and target tiles are all floor too. '+' and '*' add a
                         // tile to two lists at once, so one position can be in both point and box.
-                        close.character = new GameData.PosObject(i, k);
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.character = new GameData.PosObject(i, k);
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '#':
                         inWall = true;
-                        close.wall.Add(new GameData.PosObject(i, k));
+                        stage.wall.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '$':
-                        close.box.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.box.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '.':
-                        close.point.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.point.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '+':
                         //player stand on point
-                        close.character = new GameData.PosObject(i, k);
-                        close.point.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.character = new GameData.PosObject(i, k);
+                        stage.point.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '*':
                         //box hit the point
-                        close.point.Add(new GameData.PosObject(i, k));
-                        close.box.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.point.Add(new GameData.PosObject(i, k));
+                        stage.box.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     // Any other character adds nothing at that position.
@@ -189,16 +188,16 @@ public class DataJson : MonoBehaviour
 
             // Tile size depends on the floor count. Over 30 tiles gives 60 and 0.75. From 12 to 30
             // gives 70 and 0.875. With 11 or fewer, the Stage's own defaults stay.
-            if(close.caro.Count > 30)
+            if(stage.caro.Count > 30)
             {
-                close.sizeCaro = 60;
-                close.scale = 0.75f;
+                stage.sizeCaro = 60;
+                stage.scale = 0.75f;
                 
             }
-            else if(close.caro.Count > 11)
+            else if(stage.caro.Count > 11)
             {
-                close.sizeCaro = 70;
-                close.scale = 0.875f;
+                stage.sizeCaro = 70;
+                stage.scale = 0.875f;
             }
             // Pads short rows with walls up to x_line so the grid is rectangular. For example,
             // with x_line 7 a row of length 5 gets walls at columns 5 and 6.
@@ -206,11 +205,11 @@ public class DataJson : MonoBehaviour
             {
                 for (int i = mapData[j].map[k].Length; i < x_line; i++)
                 {
-                    close.wall.Add(new GameData.PosObject(i, k));
+                    stage.wall.Add(new GameData.PosObject(i, k));
                     }
                 }
 
-                GameData.Instance.stageOpen = close;
+                GameData.Instance.stageOpen = stage;
 
             }
 
@@ -223,39 +222,38 @@ public class DataJson : MonoBehaviour
        public void LoadDataOpen()
       {
        
-        GameData.Stage close = new GameData.Stage();
+        GameData.Stage stage = new GameData.Stage();
 
-        close.posHint = new List<GameData.PosObject>();
-        close.inviWall = new List<GameData.PosObject>();
-        close.wall = new List<GameData.PosObject>();
-        close.box = new List<GameData.PosObject>();
-        close.point = new List<GameData.PosObject>();
-        close.caro = new List<GameData.PosObject>();
+        stage.posHint = new List<GameData.PosObject>();
+        stage.inviWall = new List<GameData.PosObject>();
+        stage.wall = new List<GameData.PosObject>();
+        stage.box = new List<GameData.PosObject>();
+        stage.point = new List<GameData.PosObject>();
+        stage.caro = new List<GameData.PosObject>();
 
         // Changes mapOpen.solution in place, so a second call sees text that is already
         // lower-case.
         mapOpen.solution = mapOpen.solution.ToLower();
 
-        close.maxTarget = mapOpen.solution.Length;
+        stage.maxTarget = mapOpen.solution.Length;
         for (int i = 0; i < mapOpen.solution.Length; i++)
         {
             switch (mapOpen.solution[i])
             {
                 case 'u':
-                    close.posHint.Add(new GameData.PosObject(0, -1));
+                    stage.posHint.Add(new GameData.PosObject(0, -1));
                     break;
 
                 case 'd':
-                    GameData.PosObject pos = new GameData.PosObject(0, 1);
-                    close.posHint.Add(pos);
+                    stage.posHint.Add(new GameData.PosObject(0, 1));
                     break;
 
                 case 'r':
-                    close.posHint.Add(new GameData.PosObject(1, 0));
+                    stage.posHint.Add(new GameData.PosObject(1, 0));
                     break;
 
                 case 'l':
-                    close.posHint.Add(new GameData.PosObject(-1, 0));
+                    stage.posHint.Add(new GameData.PosObject(-1, 0));
                     break;
 
                 default:
@@ -279,47 +277,47 @@ public class DataJson : MonoBehaviour
                     case ' ':
                         if (inWall)
                         {
-                            close.caro.Add(new GameData.PosObject(i, k));
+                            stage.caro.Add(new GameData.PosObject(i, k));
                         }
                         else
                         {
                             //out wall
-                            close.wall.Add(new GameData.PosObject(i, k));
+                            stage.wall.Add(new GameData.PosObject(i, k));
                         }
                         break;
 
                     case '@':
-                        close.character = new GameData.PosObject(i, k);
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.character = new GameData.PosObject(i, k);
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '#':
                         inWall = true;
-                        close.wall.Add(new GameData.PosObject(i, k));
+                        stage.wall.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '$':
-                        close.box.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.box.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '.':
-                        close.point.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.point.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '+':
                         //player stand on point
-                        close.character = new GameData.PosObject(i, k);
-                        close.point.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.character = new GameData.PosObject(i, k);
+                        stage.point.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     case '*':
                         //box hit the point
-                        close.point.Add(new GameData.PosObject(i, k));
-                        close.box.Add(new GameData.PosObject(i, k));
-                        close.caro.Add(new GameData.PosObject(i, k));
+                        stage.point.Add(new GameData.PosObject(i, k));
+                        stage.box.Add(new GameData.PosObject(i, k));
+                        stage.caro.Add(new GameData.PosObject(i, k));
                         break;
 
                     default:
@@ -329,25 +327,25 @@ public class DataJson : MonoBehaviour
 
             
         }
-            if (close.caro.Count > 30)
+            if (stage.caro.Count > 30)
             {
-                close.sizeCaro = 60;
-                close.scale = 0.75f;
+                stage.sizeCaro = 60;
+                stage.scale = 0.75f;
             }
-            else if (close.caro.Count > 11)
+            else if (stage.caro.Count > 11)
             {
-                close.sizeCaro = 70;
-                close.scale = 0.875f;
+                stage.sizeCaro = 70;
+                stage.scale = 0.875f;
             }
             for (int k = 0; k < mapOpen.map.Length; k++)
             {
                 for (int i = mapOpen.map[k].Length; i < x_line; i++)
                 {
-                    close.wall.Add(new GameData.PosObject(i, k));
+                    stage.wall.Add(new GameData.PosObject(i, k));
                 }
             }
 
-            GameData.Instance.stageOpen = close;
+            GameData.Instance.stageOpen = stage;
 
        
 
