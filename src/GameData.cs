@@ -387,7 +387,7 @@ public class GameData : MonoBehaviour
 	}
     public void NapGold()//show ra anh nap gold o 
     {
-		var textCoin = Instantiate(textNotGold, GameObject.Find("notgold").transform);
+		Instantiate(textNotGold, GameObject.Find("notgold").transform);
 	}
 	public void AddGold(int coin)
 	{

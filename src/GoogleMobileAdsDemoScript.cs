@@ -73,7 +73,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 
     public void LoadADS()
     {
-        string result = Polymer.PolyBaseApi.initPolyAdSDK(0);
+        Polymer.PolyBaseApi.initPolyAdSDK(Polymer.UPConstant.SDKZONE_FOREIGN);
 
         //UPSDK
         Polymer.UPSDK.UPSDKInitFinishedCallback = actionForSdkInitFinish;
@@ -123,7 +123,6 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     public void ShowInterstitial(EventAds todo)
     {
         isInterShow = false;
-        actionADS = null;
         actionADS = todo;
         if (Polymer.PolyBaseApi.isInterstitialReady(idInter))
         {
